@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ZengSong : MonoBehaviour {
+	
+	public UILabel yuanbao;
+	
+}
