@@ -5,6 +5,7 @@ using System;
 using InterMsg;
 using ChouJiang;
 using InterSource;
+using LitJson;
 
 public class ChouJiangPanel : MonoBehaviour {
 	

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TreasureDig : MonoBehaviour {
+	
+	[HideInInspector]
+	public UIMsgReceive _UIMsgReceive;
+}

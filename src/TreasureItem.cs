@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TreasureItem : MonoBehaviour {
+	
+	[HideInInspector]
+	public UIMsgReceive _UIMsgReceive;
+}
