@@ -644,12 +644,14 @@ public partial class UIMsgReceive : MonoBehaviour
                     }
                 }
             }
-            TesewanfaReady = 1;
         }
         else
         {
             Debug.Log("loadTesewanfaXmlError:" + getVersion.error);
         }
+        // Ready whether or not the version request succeeded: the panel then opens on what is
+        // cached.
+        TesewanfaReady = 1;
     }
 
     /// <summary>
@@ -693,12 +695,13 @@ public partial class UIMsgReceive : MonoBehaviour
                     }
                 }
             }
-            BossReady = 1;
         }
         else
         {
             Debug.Log("loadBossXmlError:" + getVersion.error);
         }
+        // As for Tesewanfa, ready even when the version request failed.
+        BossReady = 1;
     }
     
     void loadTesewanfaPanel(Object prefab, object param)
@@ -710,9 +713,8 @@ public partial class UIMsgReceive : MonoBehaviour
 
     IEnumerator loadTesewanfaAllResource(Object prefab, object param)
     {
-        // This waits, one frame at a time, until loadTesewanfaXml marks the data ready.
-        // loadTesewanfaXml sets the flag only when the version request itself succeeds. When that
-        // request fails, it leaves the flag at 0 and this loop keeps yielding.
+        // This waits, one frame at a time, until loadTesewanfaXml marks the data ready. It does so
+        // when it is done, also when the version request fails, so the panel opens on the cache.
         while (TesewanfaReady == 0)
         {
             yield return 0;
@@ -770,8 +772,8 @@ public partial class UIMsgReceive : MonoBehaviour
 
     IEnumerator loadBossAllResource(Object prefab, object param)
     {
-        // This waits until loadBossXml has finished checking the version. loadBossXml does not set
-        // BossReady when the version request fails.
+        // This waits until loadBossXml has finished checking the version, whether or not the
+        // version request succeeded.
         while (BossReady == 0)
         {
             yield return 0;

@@ -202,12 +202,176 @@ public partial class UIMsgReceive : MonoBehaviour
     public EveryDay mSignIn;
 
     // The bundle path last loaded for each state; states in _ignoreList are not recorded.
-    Dictionary<int, string> stateUrlMap = new Dictionary<int, string>();
+    public Dictionary<int, string> stateUrlMap = new Dictionary<int, string>();
     List<int> _ignoreList = new List<int> { 0 };
 
     void Awake()
     {
         Global.mUIReceive = gameObject;
+    }
+
+    /// <summary>
+    /// Opens a panel by its bundle name, with the loader this class holds for it.
+    /// </summary>
+    public void OpenPanel(string objname, object param)
+    {
+        switch (objname)
+        {
+            case "QHLB":
+                loadAssetBundle(objname, loadQHLB, param);
+                break;
+            case "KFYL":
+                loadAssetBundle(objname, loadKFYL, param);
+                break;
+            case "ZJJN":
+                loadAssetBundle(objname, loadZJJN, param);
+                break;
+            case "QWFW":
+                loadAssetBundle(objname, loadQWFW, param);
+                break;
+            case "ZGBQ":
+                loadAssetBundle(objname, loadZGBQ, param);
+                break;
+            case "ZZHY":
+                loadAssetBundle(objname, loadZZHY, param);
+                break;
+            case "RCHD":
+                loadAssetBundle(objname, loadRCHD, param);
+                break;
+            case "ChouJiangPanel":
+                loadAssetBundle(objname, loadCHOUJIANG, param);
+                break;
+            case "BonusPanel":
+                loadAssetBundle(objname, loadBONUS, param);
+                break;
+            case "BonusItemPanel":
+                loadAssetBundle(objname, loadBONUSITEM, param);
+                break;
+            case "7DayPanel":
+                loadAssetBundle(objname, loadSEVENDAY, param);
+                break;
+            case "CZJiangLiPanel":
+                loadAssetBundle(objname, loadCzJl, param);
+                break;
+            case "SignInPanel":
+                loadAssetBundle(objname, loadEVERYDAY, param);
+                break;
+            case "BMPPanel":
+                loadAssetBundle(objname, loadBMP, param);
+                break;
+            case "FBCOUNTTIME":
+                loadAssetBundle(objname, loadFBCOUNTTIME, param);
+                break;
+            case "PKCOUNTTIME":
+                loadAssetBundle(objname, loadPKCOUNTTIME, param);
+                break;
+            case "TeseWanfaPanel":
+                // The cached XML is refreshed while the bundle loads; the panel waits for it.
+                if (TeseOrBoss == 1)
+                {
+                    StartCoroutine(loadBossXml());
+                    loadAssetBundle(objname, loadBossPanel, param);
+                }
+                else
+                {
+                    StartCoroutine(loadTesewanfaXml());
+                    loadAssetBundle(objname, loadTesewanfaPanel, param);
+                }
+                break;
+            default:
+                Debug.Log("OpenPanel: no loader for " + objname);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Messages between the UI parts, sent with SendMessage.
+    /// </summary>
+    void uiToui(Msgparam msg)
+    {
+        switch (msg.msgType)
+        {
+            case (int)MsgTypes.UI_CHONGZHIJILU:
+                OpenPanel("CZJiangLiPanel", msg);
+                break;
+            case (int)MsgTypes.UI_FBCOUNTTIME:
+                // Both countdowns end with this message. Each overlay is closed once its own count
+                // has run out, so the one still counting stays.
+                if (fbcountPanel != null && fbcountPanel.GetComponent<FBCOUNTTIME>().time.text == "00:00")
+                {
+                    Destroy(fbcountPanel);
+                    fbcountopenFlag = false;
+                }
+                if (pkcountPanel != null && pkcountPanel.GetComponent<PKCOUNTTIME>().Tex.spriteName == "0")
+                {
+                    Destroy(pkcountPanel);
+                    pkcountopenFlag = false;
+                }
+                break;
+            case (int)MsgTypes.UI_CLOSE_WINDOWS:
+                Windows.SetActive(false);
+                break;
+            case (int)MsgTypes.UI_OPEN_WINDOWS:
+                Windows.SetActive(true);
+                break;
+            case 13605:
+                // The daily container that the activity view is placed in.
+                if (NewRiChangPanel == null)
+                {
+                    GameObject container = new GameObject("NewRiChangPanel");
+                    container.transform.parent = _BGController.transform;
+                    container.transform.localScale = Vector3.one;
+                    container.transform.localPosition = Vector3.zero;
+                    NewRiChangPanel = container.AddComponent<NewRiChangPanel>();
+                    NewRiChangPanel.mPanelTran = container.transform;
+                }
+                break;
+        }
+    }
+
+    /// <summary>
+    /// 充值
+    /// </summary>
+    void loadBMP(Object prefab, object param)
+    {
+        if (UIPanelState == UIMsgReceive.CHONGZHI && bmpopenFlag && bmpPanel == null)
+        {
+            bmpPanel = Instantiate(prefab) as GameObject;
+            Global.UIOpenSound();
+            bmpPanel.transform.parent = this.BGController.transform;
+            bmpPanel.transform.localScale = Vector3.one;
+            bmpPanel.transform.localPosition = Vector3.zero;
+            JiaZai.SetActive(false);
+            ChongZhi tt = bmpPanel.GetComponent<ChongZhi>();
+            tt._UIMsgReceive = this;
+            tt.Init((string)param);
+        }
+    }
+
+    // The two countdown overlays sit under the UI root, so hiding Windows leaves them shown. They
+    // are placed before setData, which may move them.
+    void loadFBCOUNTTIME(Object prefab, object param)
+    {
+        if (fbcountopenFlag && fbcountPanel == null)
+        {
+            fbcountPanel = Instantiate(prefab) as GameObject;
+            fbcountPanel.transform.parent = transform;
+            fbcountPanel.transform.localScale = Vector3.one;
+            fbcountPanel.transform.localPosition = Vector3.zero;
+            fbcountPanel.GetComponent<FBCOUNTTIME>().setData(param);
+        }
+    }
+
+    void loadPKCOUNTTIME(Object prefab, object param)
+    {
+        if (pkcountopenFlag && pkcountPanel == null)
+        {
+            pkcountPanel = Instantiate(prefab) as GameObject;
+            pkcountPanel.transform.parent = transform;
+            pkcountPanel.transform.localScale = Vector3.one;
+            pkcountPanel.transform.localPosition = Vector3.zero;
+            pkcountPanel.GetComponent<PKCOUNTTIME>().setData((int)param);
+        }
     }
 
     void _addJob(AssetInfo task)
