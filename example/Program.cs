@@ -16,6 +16,9 @@ public static class Program {
 			case "--res":
 				res = args[i + 1];
 				break;
+			case "--cj-port":
+				new ChouJiangServer(int.Parse(args[i + 1])).Start();
+				break;
 			}
 		}
 		Host host = new Host(data, res);

@@ -243,6 +243,7 @@ public class ChouJiangPanel : MonoBehaviour {
 	#region 分享
 	public delegate void ShareCallBack(bool successful);
 	public void OnFenxiang() {
+		SharePlatform.Share(mShareText.text, shareCallBack);
 	}
 	
 	void shareCallBack(bool successful)
