@@ -15,6 +15,8 @@ public class PKCOUNTTIME : MonoBehaviour {
 	
 	public void setData(int time){
 		this.limittime = time;
+		//飞入后马上显示第一个数字
+		this.dealtime = 1.0f;
 		
 		iTween.MoveTo(gameObject,iTween.Hash("position",new Vector3(-80,0,gameObject.transform.localPosition.z),
 												"time",0.5f,
