@@ -88,11 +88,11 @@ public class Host {
 				continue;
 			}
 			if(InnerPrefabs.TryGetValue(field.Name, out inner)){
-				field.SetValue(script, type == typeof(GameObject) ? Prefab(field.Name, inner) : Parts(field.Name, 8, name => Prefab(name, null)));
+				field.SetValue(script, type == typeof(GameObject) ? Prefab(field.Name, inner) : Parts(type, field.Name, 8, name => Prefab(name, null)));
 			}
 			else if(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)){
 				Type item = type.GetGenericArguments()[0];
-				field.SetValue(script, Parts(field.Name, 12, name => Part(owner, name, item)));
+				field.SetValue(script, Parts(type, field.Name, 12, name => Part(owner, name, item)));
 			}
 			else if(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)){
 				field.SetValue(script, Part(owner, field.Name, type));
@@ -116,15 +116,10 @@ public class Host {
 		return component;
 	}
 
-	static IList Parts(string name, int count, Func<string, object> make) {
-		List<object> parts = new List<object>();
+	static IList Parts(Type listType, string name, int count, Func<string, object> make) {
+		IList list = (IList)Activator.CreateInstance(listType);
 		for(int i = 0;i < count;i ++){
-			parts.Add(make(name + i));
-		}
-		Type item = parts[0].GetType();
-		IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
-		foreach(object part in parts){
-			list.Add(part);
+			list.Add(make(name + i));
 		}
 		return list;
 	}

@@ -20,7 +20,7 @@ public class CountdownTests {
 		host.Run("run 67");
 		Assert.Equal(0, DisplayMap.mAutoFightState);
 		Assert.False(host.UI.Windows.activeSelf);
-		Assert.Null(Scene.Find("FBCOUNTTIME(Clone)"));
+		Assert.Null(GameObject.Find("FBCOUNTTIME(Clone)"));
 		Assert.False(host.UI.fbcountopenFlag);
 	}
 
@@ -39,7 +39,7 @@ public class CountdownTests {
 	[Fact]
 	public void TheMapPlacesTheCountdownOrAddsTheFloorLabel() {
 		Scene.Start().Run("map zyz 战场", "open FBCOUNTTIME 30 战场", "run 0.1");
-		Transform countdown = Scene.Find("FBCOUNTTIME(Clone)").transform;
+		Transform countdown = GameObject.Find("FBCOUNTTIME(Clone)").transform;
 		Assert.Equal("Windows", countdown.parent.name);
 		Assert.Equal("(500, -50, 0)", countdown.localPosition.ToString());
 
@@ -63,15 +63,15 @@ public class CountdownTests {
 			PlayerLoop.Frame();
 		}
 		Assert.Equal(new[]{ null, "3", "2", "1", "0" }, shown);
-		Assert.Null(Scene.Find("PKCOUNTTIME(Clone)"));
+		Assert.Null(GameObject.Find("PKCOUNTTIME(Clone)"));
 		Assert.False(host.UI.pkcountopenFlag);
 		// Its close leaves the dungeon countdown that is still running.
-		Assert.NotNull(Scene.Find("FBCOUNTTIME(Clone)"));
+		Assert.NotNull(GameObject.Find("FBCOUNTTIME(Clone)"));
 	}
 
 	[Fact]
 	public void TheFloorLabelFadesOutAndGoes() {
 		Scene.Start().Run("map ta 神识之塔", "open FBCOUNTTIME 30 第5层", "run 0.1", "send Res_Time(Clone) MoveOver", "run 0.1");
-		Assert.Null(Scene.Find("Res_Time(Clone)"));
+		Assert.Null(GameObject.Find("Res_Time(Clone)"));
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 // Jobs 2 and 3: the recharge panel and its recharge record.
@@ -6,7 +7,7 @@ public class RechargeTests {
 
 	static List<CZPrefab> Offers() {
 		List<CZPrefab> offers = new List<CZPrefab>();
-		for(int i = 0;Scene.Find("CZPrefab" + i) != null;i ++){
+		for(int i = 0;GameObject.Find("CZPrefab" + i) != null;i ++){
 			offers.Add(Scene.Find<CZPrefab>("CZPrefab" + i));
 		}
 		return offers;

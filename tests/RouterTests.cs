@@ -27,7 +27,7 @@ public class RouterTests {
 		host.Run("open QHLB 3", "run 1");
 		Assert.Equal(0, host.UI.UIPanelState);
 		Assert.False(host.UI.QHLBopenFlag);
-		Assert.Null(Scene.Find("QHLB(Clone)"));
+		Assert.Null(GameObject.Find("QHLB(Clone)"));
 		Assert.False(host.UI._BGController.mBackground.activeSelf);
 	}
 
@@ -36,8 +36,8 @@ public class RouterTests {
 		Host host = Scene.Start().Run("open QHLB 3", "run 1");
 		host.UI.SecPanel = true;
 		host.Run("open ZJJN 4", "run 1");
-		Assert.Null(Scene.Find("QHLB(Clone)"));
-		Assert.NotNull(Scene.Find("ZJJN(Clone)"));
+		Assert.Null(GameObject.Find("QHLB(Clone)"));
+		Assert.NotNull(GameObject.Find("ZJJN(Clone)"));
 		Assert.Equal(UIMsgReceive.ZJJN, host.UI.UIPanelState);
 	}
 
@@ -83,14 +83,14 @@ public class RouterTests {
 		Assert.Equal("<mrrw.xml/>", File.ReadAllText(Cached("mrrw.xml")));
 		Assert.True(File.Exists(Cached("rchd.xml")) && File.Exists(Cached("fbxt.xml")));
 		Assert.Equal(2, PlayerPrefs.GetInt("TesewanfaVersion", 0));
-		GameObject panel = Scene.Find("tesewanfaPanel");
+		GameObject panel = GameObject.Find("tesewanfaPanel");
 		Assert.Equal("NewRiChangPanel", panel.transform.parent.name);
 		Assert.Equal(2, panel.GetComponent<TesewanfaPanel>().mParam);
 
 		File.Delete(Cached("rchd.xml"));
 		host.UI.PanelOut(true);
 		host.Run("open TeseWanfaPanel 0 2", "run 1");
-		Assert.NotNull(Scene.Find("tesewanfaPanel"));
+		Assert.NotNull(GameObject.Find("tesewanfaPanel"));
 		Assert.False(File.Exists(Cached("rchd.xml")));
 	}
 
@@ -104,8 +104,8 @@ public class RouterTests {
 	[Fact]
 	public void AFailedVersionRequestStillOpensThePanel() {
 		Scene.Start().Run("open TeseWanfaPanel 0 2", "run 1");
-		Assert.NotNull(Scene.Find("tesewanfaPanel"));
-		Assert.False(Scene.Find("JiaZai").activeSelf);
+		Assert.NotNull(GameObject.Find("tesewanfaPanel"));
+		Assert.False(GameObject.Find("JiaZai").activeSelf);
 	}
 
 	[Fact]

@@ -26,10 +26,6 @@ public static class Scene {
 		return host;
 	}
 
-	public static GameObject Find(string name) {
-		return GameObject.Find(name);
-	}
-
 	public static T Find<T>(string name) where T : Component {
 		return GameObject.Find(name).GetComponent<T>();
 	}

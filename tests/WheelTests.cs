@@ -10,10 +10,11 @@ public class WheelTests {
 
 	// A server whose first draw lands on a position other than 1 holding that prize.
 	static ChouJiangServer Server(string firstPrize) {
-		int seed = 0;
-		while(new Random(seed).Next(1, 13) == 1 || ChouJiangServer.Prizes[new Random(seed).Next(1, 13) - 1] != firstPrize){
-			seed ++;
-		}
+		int seed = -1;
+		int position;
+		do{
+			position = new Random(++ seed).Next(1, 13);
+		}while(position == 1 || ChouJiangServer.Prizes[position - 1] != firstPrize);
 		ChouJiangServer server = new ChouJiangServer(0, new Random(seed));
 		server.Start();
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
@@ -48,7 +49,7 @@ public class WheelTests {
 		Assert.True(host.UI.JiaZai.activeSelf);
 
 		OpenWheel("acc4");
-		Assert.False(Scene.Find("JiaZai").activeSelf);
+		Assert.False(GameObject.Find("JiaZai").activeSelf);
 		Assert.Equal(200, Panel.mRewardTexture.width);
 		Assert.Equal("剩余3次", Panel.mCountText.text);
 		Assert.Equal("分享得1次", Panel.mShareText.text);

@@ -46,7 +46,7 @@ namespace UnityEngine {
 				}
 			}
 			PlayerLoop.AddRoot(clone);
-			foreach(object copy in new List<object>(map.Values)){
+			foreach(object copy in map.Values){
 				if(copy is MonoBehaviour behaviour){
 					PlayerLoop.Call(behaviour, "Awake");
 				}

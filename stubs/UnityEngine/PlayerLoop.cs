@@ -101,8 +101,9 @@ namespace UnityEngine {
 			}
 		}
 
+		// Collected from the scene at the frame's start; destroying an object marks its components.
 		static bool Runs(MonoBehaviour behaviour) {
-			return !behaviour.destroyed && behaviour.gameObject.activeInHierarchy && behaviour.gameObject.live;
+			return !behaviour.destroyed && behaviour.gameObject.activeInHierarchy;
 		}
 
 		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body) {
