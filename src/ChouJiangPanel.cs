@@ -393,6 +393,7 @@ public class ChouJiangPanel : MonoBehaviour {
 		yield return Load;
 		if (Load.error != null) {
 			Debug.Log(url);
+			running = false;
 		} else {
 			PHPChouJiangDone(Load.text);
 		}
@@ -402,6 +403,7 @@ public class ChouJiangPanel : MonoBehaviour {
 		JsonData jsonData = JsonMapper.ToObject(retVal);
 		int resultCode = int.Parse(jsonData["code"].ToString());
 		switch(resultCode){
+		default://其他返回码同系统错误
 		case 0://系统错误
 			Global.Alert("系统繁忙，请稍候再试。");
 			running = false;

@@ -76,7 +76,7 @@ public class WheelTests {
 	}
 
 	[Fact]
-	public void ABadSignOrUsedUpDrawsAlertAndFreeTheWheel() {
+	public void ABadSignUsedUpDrawsOrAFailedDrawFreeTheWheel() {
 		Server("ITEM");
 		Host host = OpenWheel("acc&x=1").Run("send " + Wheel + " OnChouJiangClick", "run 0.1", "send " + Wheel + " OnChouJiangClick", "run 0.1");
 		Assert.Equal(2, AlertCount("系统繁忙，请稍候再试。"));
@@ -87,6 +87,14 @@ public class WheelTests {
 		}
 		host.Run("send " + Wheel + " OnChouJiangClick", "run 0.1", "send " + Wheel + " OnChouJiangClick", "run 0.1");
 		Assert.Equal(2, AlertCount("余额不足"));
+		Assert.Equal(0, AlertCount("请等待本次抽奖完成。"));
+
+		// A failed request or an unknown code frees the wheel as well.
+		Environment.SetEnvironmentVariable("http_proxy", null);
+		host.Run("send " + Wheel + " OnChouJiangClick", "run 0.1", "send " + Wheel + " OnChouJiangClick");
+		Panel.PHPChouJiangDone("{\"code\":9}");
+		host.Run("send " + Wheel + " OnChouJiangClick", "run 0.1");
+		Assert.Equal(3, AlertCount("系统繁忙，请稍候再试。"));
 		Assert.Equal(0, AlertCount("请等待本次抽奖完成。"));
 	}
 
