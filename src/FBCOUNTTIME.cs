@@ -90,8 +90,9 @@ public class FBCOUNTTIME : MonoBehaviour {
 		if(this.initflag == false)
 			return;
 		
-		this.counttime += (Time.deltaTime/Time.timeScale);
-		this.dealtime  += (Time.deltaTime/Time.timeScale);
+		//按真实时间计时，不受timeScale影响，暂停(timeScale为0)时也照常
+		this.counttime += Time.unscaledDeltaTime;
+		this.dealtime  += Time.unscaledDeltaTime;
 		
 		if(this.dealtime >= 0.5f){
 			this.dealtime = 0;

@@ -32,8 +32,9 @@ public class PKCOUNTTIME : MonoBehaviour {
 		if(this.initflag == false)
 			return;
 		
-		this.counttime += (Time.deltaTime/Time.timeScale);
-		this.dealtime  += (Time.deltaTime/Time.timeScale);
+		//按真实时间计时，不受timeScale影响，暂停(timeScale为0)时也照常
+		this.counttime += Time.unscaledDeltaTime;
+		this.dealtime  += Time.unscaledDeltaTime;
 
 		if(this.dealtime >= 1.0f){
 			this.dealtime = 0;

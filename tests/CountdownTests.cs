@@ -70,6 +70,21 @@ public class CountdownTests {
 	}
 
 	[Fact]
+	public void BothCountdownsStillEndAfterAPause() {
+		Host host = Scene.Start().Run("map fb 副本", "open FBCOUNTTIME 5 副本", "open PKCOUNTTIME 3", "run 3");
+		UnityEngine.Time.timeScale = 0;
+		try{
+			host.Run("run 1");
+		}
+		finally{
+			UnityEngine.Time.timeScale = 1;
+		}
+		host.Run("run 10");
+		Assert.Null(GameObject.Find("PKCOUNTTIME(Clone)"));
+		Assert.Null(GameObject.Find("FBCOUNTTIME(Clone)"));
+	}
+
+	[Fact]
 	public void TheFloorLabelFadesOutAndGoes() {
 		Scene.Start().Run("map ta 神识之塔", "open FBCOUNTTIME 30 第5层", "run 0.1", "send Res_Time(Clone) MoveOver", "run 0.1");
 		Assert.Null(GameObject.Find("Res_Time(Clone)"));

@@ -7,9 +7,14 @@ using System.IO;
 namespace UnityEngine {
 
 	public static class Time {
-		public static float deltaTime = 0.02f;
+		public static float unscaledDeltaTime = 0.02f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
+
+		// Scaled by timeScale, as in the engine: 0 while the game is paused.
+		public static float deltaTime {
+			get { return unscaledDeltaTime * timeScale; }
+		}
 	}
 
 	public static class Screen {
