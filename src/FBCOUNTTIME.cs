@@ -128,6 +128,8 @@ public class FBCOUNTTIME : MonoBehaviour {
 					if(this.isPKType&&this.time.text == "00:08")
 					{
 						PKStart = true;
+						//每半秒刷新一次，00:08会显示两次，只打开一次窗口
+						this.isPKType = false;
 					}
 				}				
 			}
