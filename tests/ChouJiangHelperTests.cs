@@ -2,7 +2,7 @@ using System;
 using ChouJiang;
 using Xunit;
 
-// Job 1: the sign and phone helpers of the lucky wheel.
+// The sign and phone helpers of the lucky wheel.
 public class ChouJiangHelperTests {
 
 	readonly ChouJiangHelper helper = new ChouJiangHelper();

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 9, 10 and 11: the dungeon and PK countdowns, and the floor label.
+// The dungeon and PK countdowns, and the floor label.
 public class CountdownTests {
 
 	static string Time() {

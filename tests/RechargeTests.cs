@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 2 and 3: the recharge panel and its recharge record.
+// The recharge panel and its recharge record.
 public class RechargeTests {
 
 	static List<CZPrefab> Offers() {

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 12, 13 and 14: the panel router, the panel loaders, the activity and boss panels.
+// The panel router, the panel loaders, the activity and boss panels.
 public class RouterTests {
 
 	[Fact]

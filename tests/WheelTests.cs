@@ -3,7 +3,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4 to 8: the lucky wheel against the lucky-draw server stand-in, reached through http_proxy.
+// The lucky wheel against the lucky-draw server stand-in, reached through http_proxy.
 public class WheelTests {
 
 	const string Wheel = "ChouJiangPanel(Clone)";
