@@ -872,10 +872,10 @@ public partial class UIMsgReceive : MonoBehaviour
             tt.mFromID = ((InterSource.Msgparam)param).msgDirection;
             switch (((InterSource.Msgparam)param).param)
             {
-                case (int)0:
+                case 0:
                     Global.mInterClient.IconTalk("qtcz", string.Empty, "100");
                     break;
-                case (int)1:
+                case 1:
                     Global.mInterClient.IconTalk("dbcz", string.Empty, "100");
                     break;
             }
