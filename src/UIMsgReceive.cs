@@ -420,8 +420,8 @@ public partial class UIMsgReceive : MonoBehaviour
                 choujiangOpenFlag = true;
                 break;
         }
-        // A name with no matching case still reaches this point with its state untouched. For
-        // example, "MallPanel" becomes Global.ASSERT_PATH + "MallPanel.assetbundle".
+        // A name with no matching case still reaches this point with its state untouched. The path
+        // is built from objname: "MallPanel" becomes Global.ASSERT_PATH + "MallPanel.assetbundle".
         string path = Global.ASSERT_PATH + objname + ".assetbundle";
         AssetInfo task = new AssetInfo(path, cbfunc, param);
         // Marking the task as PANEL tells the job queue what kind of load it is.
