@@ -77,10 +77,10 @@ public class ChouJiangPanel : MonoBehaviour {
 		
 		Global.mUIReceive.GetComponent<UIMsgReceive>().Windows.transform.localScale = DisplayMap.UICameraSize * Vector3.one;
 		//窄于16:9时按1280宽度适配
-		if((float)Screen.width/(float)Screen.height < 16/9f)
+		if((float)Screen.width/Screen.height < 16/9f)
 		{
 			float RealWindowsX = (Screen.height/720f) * 1280;
-			float RealCoordinateX = (float)Screen.width/RealWindowsX;
+			float RealCoordinateX = Screen.width/RealWindowsX;
 			
 			Global.mUIReceive.GetComponent<UIMsgReceive>().Windows.transform.localScale *= RealCoordinateX;
 		}
@@ -344,10 +344,9 @@ public class ChouJiangPanel : MonoBehaviour {
 	}
 	
 	public void PHPLoadMyChouJiangDone(string retVal) {
-		string retValTemp = retVal;
 		//记录
 		string recordStr = "";
-		JsonData jsonData = JsonMapper.ToObject(retValTemp);
+		JsonData jsonData = JsonMapper.ToObject(retVal);
 		JsonData records = jsonData["record"];
 		for(int i = 0;i < records.Count;i ++)
 		{
@@ -506,17 +505,17 @@ public class ChouJiangPanel : MonoBehaviour {
 	}
 	
 	public void LoadRewardTextureDone(string url) {
-		byte[] ba1 = Global.netload.LoadData(url, 20483);
-		if(null != ba1)
+		byte[] bytes = Global.netload.LoadData(url, 20483);
+		if(null != bytes)
 		{
-			Texture2D tex = Global.byte2texture(ba1);
+			Texture2D tex = Global.byte2texture(bytes);
 			if(tex != null)
 			{
 				mRewardTexture.mainTexture = tex;
 				mRewardTexture.MakePixelPerfect();
 				tex = null;
 			}
-			ba1 = null;
+			bytes = null;
 		}
 		
 		StartOk();
@@ -592,7 +591,6 @@ public class ChouJiangPanel : MonoBehaviour {
 		//账号，用户名
 		string account = DisplayMap.mLoginName;
 		string playername = ((InterGhost)Global.mInterClient.mMainCharacter).mName;
-		string phone = SavedNum;
 		string tstamp = helper.GetTimeStamp(true);
 		string sign = helper.GetMD5(account + playername + SavedNum + tstamp + ChouJiangHelper.KEY);
 		string url = ChouJiangHelper.URL_GET_LIULIANG + "?account=" + account + "&playername=" + helper.UrlEncode(playername) + "&phone=" + SavedNum + "&tstamp=" + tstamp + "&sign=" + sign;
