@@ -38,13 +38,13 @@ public class ChongZhi : MonoBehaviour {
 	}
 	
 	
-	private void PostBMPData(string type){
-		if(type != string.Empty){
-			for(int i = 0;i < type.Split(':').Length;i ++){
+	private void PostBMPData(string offers){
+		if(offers != string.Empty){
+			for(int i = 0;i < offers.Split(':').Length;i ++){
 				int rmb = 0;
-				int.TryParse(type.Split(':')[i].Split('_')[0],out rmb);
+				int.TryParse(offers.Split(':')[i].Split('_')[0],out rmb);
 				int zsyb = 0;
-				int.TryParse(type.Split(':')[i].Split('_')[1],out zsyb);
+				int.TryParse(offers.Split(':')[i].Split('_')[1],out zsyb);
 				RMB.Add(rmb);
 				ZSYB.Add(zsyb);
 			}

@@ -28,10 +28,10 @@ namespace ChouJiang {
 		/*
 		 * 时间戳，true为秒，false为毫秒
 		 */
-		public string GetTimeStamp(bool flag = true) {
+		public string GetTimeStamp(bool inSeconds = true) {
 			TimeSpan ts = DateTime.UtcNow - new DateTime(1970,1,1,0,0,0,0);
 			string ret = string.Empty;
-			if(flag){
+			if(inSeconds){
 				ret = Convert.ToInt64(ts.TotalSeconds).ToString();
 			}
 			else{
@@ -59,15 +59,15 @@ namespace ChouJiang {
 		/*
 		 * 是否为11位数字
 		 */
-		public bool BolNum(string temp) {
-			if(IsContainChinese(temp)){
+		public bool BolNum(string phone) {
+			if(IsContainChinese(phone)){
 				return false;
 			}
-			if(temp.Length != 11){
+			if(phone.Length != 11){
 				return false;
 			}
-			for(int i = 0;i < temp.Length;i ++){
-				char c = temp[i];
+			for(int i = 0;i < phone.Length;i ++){
+				char c = phone[i];
 				if(c < '0' || c > '9'){
 					return false;
 				}
