@@ -462,11 +462,11 @@ public partial class UIMsgReceive : MonoBehaviour
             qhlbPanel.transform.localPosition = Vector3.zero;
             JiaZai.SetActive(false);
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUITQHLBPANEL;
-            QHLB tt = qhlbPanel.GetComponent<QHLB>();
-            tt._UIMsgReceive = this;
+            QHLB script = qhlbPanel.GetComponent<QHLB>();
+            script._UIMsgReceive = this;
             // param must be a boxed int here. Any other type throws InvalidCastException, and null
             // throws NullReferenceException.
-            tt.mFromID = (int)param;
+            script.mFromID = (int)param;
             // The open is reported to the server only after the panel has been built and wired.
             Global.mInterClient.IconTalk("qhlb",string.Empty,"100");
         }
@@ -481,8 +481,8 @@ public partial class UIMsgReceive : MonoBehaviour
             this.ChouJiangPanel.transform.parent = this.BGController.transform;
             this.ChouJiangPanel.transform.localScale = Vector3.one;
             this.ChouJiangPanel.transform.localPosition = new Vector3(0f, 10, 0f);
-            ChouJiangPanel tt = this.ChouJiangPanel.GetComponent<ChouJiangPanel>();
-            tt._UIMsgReceive = this;
+            ChouJiangPanel script = this.ChouJiangPanel.GetComponent<ChouJiangPanel>();
+            script._UIMsgReceive = this;
         }
     }
     /// <summary>
@@ -498,9 +498,9 @@ public partial class UIMsgReceive : MonoBehaviour
             kfylPanel.transform.localScale = Vector3.one;
             kfylPanel.transform.localPosition = new Vector3(0, -28, 0);
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUITKFYLPANEL;
-            KFYL tt = kfylPanel.GetComponent<KFYL>();
-            tt._UIMsgReceive = this;
-            tt.mFromID = (int)param;
+            KFYL script = kfylPanel.GetComponent<KFYL>();
+            script._UIMsgReceive = this;
+            script.mFromID = (int)param;
             // Instead of an IconTalk report, this panel requests the shop list under its own state
             // id.
             Global.mInterClient.VcoinShopList(UIMsgReceive.KFYL, 0);
@@ -517,9 +517,9 @@ public partial class UIMsgReceive : MonoBehaviour
             zjjnPanel.transform.localScale = Vector3.one;
             zjjnPanel.transform.localPosition = Vector3.zero;
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUITZJJNPANEL;
-            ZJJN tt = zjjnPanel.GetComponent<ZJJN>();
-            tt._UIMsgReceive = this;
-            tt.mFromID = (int)param;
+            ZJJN script = zjjnPanel.GetComponent<ZJJN>();
+            script._UIMsgReceive = this;
+            script.mFromID = (int)param;
             Global.mInterClient.IconTalk("zjjn", string.Empty, "100");
         }
     }
@@ -534,9 +534,9 @@ public partial class UIMsgReceive : MonoBehaviour
             qwfwPanel.transform.localScale = Vector3.one;
             qwfwPanel.transform.localPosition = Vector3.zero;
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUITQWFWPANEL;
-            QWFW tt = qwfwPanel.GetComponent<QWFW>();
-            tt._UIMsgReceive = this;
-            tt.mFromID = (int)param;
+            QWFW script = qwfwPanel.GetComponent<QWFW>();
+            script._UIMsgReceive = this;
+            script.mFromID = (int)param;
             Global.mInterClient.IconTalk("qwfw", string.Empty, "100");
         }
     }
@@ -551,9 +551,9 @@ public partial class UIMsgReceive : MonoBehaviour
             zgbqPanel.transform.localScale = Vector3.one;
             zgbqPanel.transform.localPosition = Vector3.zero;
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUITZGBQPANEL;
-            ZGBQ tt = zgbqPanel.GetComponent<ZGBQ>();
-            tt._UIMsgReceive = this;
-            tt.mFromID = (int)param;
+            ZGBQ script = zgbqPanel.GetComponent<ZGBQ>();
+            script._UIMsgReceive = this;
+            script.mFromID = (int)param;
             Global.mInterClient.IconTalk("zgbq", string.Empty, "100");
         }
     }
@@ -568,9 +568,9 @@ public partial class UIMsgReceive : MonoBehaviour
             zzhyPanel.transform.localScale = Vector3.one;
             zzhyPanel.transform.localPosition = Vector3.zero;
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUITZZHYPANEL;
-            ZZHY tt = zzhyPanel.GetComponent<ZZHY>();
-            tt._UIMsgReceive = this;
-            tt.mFromID = (int)param;
+            ZZHY script = zzhyPanel.GetComponent<ZZHY>();
+            script._UIMsgReceive = this;
+            script.mFromID = (int)param;
             Global.mInterClient.IconTalk("svip", string.Empty, "100");
         }
     }
@@ -756,8 +756,8 @@ public partial class UIMsgReceive : MonoBehaviour
                 JiaZai.SetActive(false);
                 _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUITTESEWANFAPANEL;
             }
-            TesewanfaPanel te = tesewanfaPanel.GetComponent<TesewanfaPanel>();
-            te.OpenPanel(TeseOrBoss, (int)param);
+            TesewanfaPanel script = tesewanfaPanel.GetComponent<TesewanfaPanel>();
+            script.OpenPanel(TeseOrBoss, (int)param);
         }
         // The flag is cleared on every exit, including when the panel was not opened. The next
         // open therefore waits for a fresh loadTesewanfaXml run.
@@ -788,11 +788,11 @@ public partial class UIMsgReceive : MonoBehaviour
             BOSSPanel.transform.localPosition = Vector3.zero;
             JiaZai.SetActive(false);
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUITBOSSPANEL;
-            TesewanfaPanel te = BOSSPanel.GetComponent<TesewanfaPanel>();
-            te.mFromID = (int)param;
+            TesewanfaPanel script = BOSSPanel.GetComponent<TesewanfaPanel>();
+            script.mFromID = (int)param;
             // The boss view is opened with -1 as the second argument, while the activity path
             // passes its param through.
-            te.OpenPanel(TeseOrBoss, -1);
+            script.OpenPanel(TeseOrBoss, -1);
         }
         // As with TesewanfaReady, BossReady is cleared whether or not the panel opened, so each
         // open needs a new loadBossXml run.
@@ -812,8 +812,8 @@ public partial class UIMsgReceive : MonoBehaviour
             bonusPanel.transform.localPosition = new Vector3(0, -25, 0);
             JiaZai.SetActive(false);
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.CLOSEBONUS;
-            TreasureDig tt = bonusPanel.GetComponent<TreasureDig>();
-            tt._UIMsgReceive = this;
+            TreasureDig script = bonusPanel.GetComponent<TreasureDig>();
+            script._UIMsgReceive = this;
             Global.mInterClient.IconTalk("TreasureDig", string.Empty, "100");
         }
     }
@@ -828,8 +828,8 @@ public partial class UIMsgReceive : MonoBehaviour
             BonusItemPanel.transform.localPosition = Vector3.zero;
             JiaZai.SetActive(false);
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.CLOSEBONUSITEM;
-            TreasureItem tt = BonusItemPanel.GetComponent<TreasureItem>();
-            tt._UIMsgReceive = this;
+            TreasureItem script = BonusItemPanel.GetComponent<TreasureItem>();
+            script._UIMsgReceive = this;
             Global.mInterClient.IconTalk("TreasureDig", string.Empty, "101");
         }
     }
@@ -847,9 +847,9 @@ public partial class UIMsgReceive : MonoBehaviour
             sevendayPanel.transform.localPosition = new Vector3(0, -10.5f, 0);
             JiaZai.SetActive(false);
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUIT7DAYPANEL;
-            SevenDay tt = sevendayPanel.GetComponent<SevenDay>();
-            tt._UIMsgReceive = this;
-            tt.mFromID = (int)param;
+            SevenDay script = sevendayPanel.GetComponent<SevenDay>();
+            script._UIMsgReceive = this;
+            script.mFromID = (int)param;
             Global.mInterClient.IconTalk("qrhl", string.Empty, "100");
         }
     }
@@ -864,12 +864,12 @@ public partial class UIMsgReceive : MonoBehaviour
             CzJlPanel.transform.localScale = Vector3.one;
             CzJlPanel.transform.localPosition = new Vector3(0, -10.5f, 0);
             _GamePanelOut.OutTarget = GamePanelOut.PanelName.QUITCZJL;
-            SevenDayCz tt = CzJlPanel.GetComponent<SevenDayCz>();
-            tt._UIMsgReceive = this;
+            SevenDayCz script = CzJlPanel.GetComponent<SevenDayCz>();
+            script._UIMsgReceive = this;
             // Unlike the other loaders, this one expects param to be an InterSource.Msgparam.
             // msgDirection supplies the source id, and param chooses which report is sent: 0 or 1.
             // Any other value sends nothing.
-            tt.mFromID = ((InterSource.Msgparam)param).msgDirection;
+            script.mFromID = ((InterSource.Msgparam)param).msgDirection;
             switch (((InterSource.Msgparam)param).param)
             {
                 case 0:

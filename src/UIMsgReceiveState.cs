@@ -342,9 +342,9 @@ public partial class UIMsgReceive : MonoBehaviour
             bmpPanel.transform.localScale = Vector3.one;
             bmpPanel.transform.localPosition = Vector3.zero;
             JiaZai.SetActive(false);
-            ChongZhi tt = bmpPanel.GetComponent<ChongZhi>();
-            tt._UIMsgReceive = this;
-            tt.Init((string)param);
+            ChongZhi script = bmpPanel.GetComponent<ChongZhi>();
+            script._UIMsgReceive = this;
+            script.Init((string)param);
         }
     }
 
