@@ -133,7 +133,7 @@ public partial class UIMsgReceive : MonoBehaviour
                 TransactionFlag = true;
                 break;
             case "OtherPlayerProperty":
-                UIPanelState = UIMsgReceive.PLATERPROPERTY;
+                UIPanelState = UIMsgReceive.PLAYERPROPERTY;
                 PlayerPropertyFlag = true;
                 DisplayMap.HidePlayer(true);
                 break;
@@ -222,7 +222,7 @@ public partial class UIMsgReceive : MonoBehaviour
                 break;
             case "ChattingPanel":
                 UIPanelState = UIMsgReceive.CHAT;
-                ChatopneFlag = true;
+                ChatopenFlag = true;
                 DisplayMap.HidePlayer(true);
                 break;
             case "SpriteTower":
@@ -404,7 +404,7 @@ public partial class UIMsgReceive : MonoBehaviour
                 ZhuanShengShiZheFlag = true;
                 break;
             case "ZhuanShengSuccessPrefab":
-                UIPanelState = UIMsgReceive.ZHUANSHENSUCESS;
+                UIPanelState = UIMsgReceive.ZHUANSHENGSUCCESS;
                 ZhuanShengSuccessFlag = true;
                 break;
             case "EightDiagramsPanel":

@@ -26,7 +26,7 @@ public partial class UIMsgReceive : MonoBehaviour
     public const int SELL = 23;
     public const int WING = 24;
     public const int TRANSACTION = 25;
-    public const int PLATERPROPERTY = 26;
+    public const int PLAYERPROPERTY = 26;
     public const int BONUS = 27;
     public const int BONUSDEPOT = 28;
     public const int BONUSITEM = 29;
@@ -73,7 +73,7 @@ public partial class UIMsgReceive : MonoBehaviour
     public const int OFFLINE = 70;
     public const int MOUNT = 71;
     public const int ZHUANSHENGSHIZHE = 72;
-    public const int ZHUANSHENSUCESS = 73;
+    public const int ZHUANSHENGSUCCESS = 73;
     public const int EIGHTDIAGRAMS = 74;
     public const int IMPERIALHEGEMONY = 75;
     public const int CHOUJIANG = 76;
@@ -133,7 +133,7 @@ public partial class UIMsgReceive : MonoBehaviour
     public bool ToastopenFlag;
     public bool MallopenFlag;
     public bool SmelteropenFlag;
-    public bool ChatopneFlag;
+    public bool ChatopenFlag;
     public bool SpriteToweropenFlag;
     public bool NpcMapopenFlag;
     public bool HookopenFlag;
