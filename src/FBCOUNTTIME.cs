@@ -52,10 +52,10 @@ public class FBCOUNTTIME : MonoBehaviour {
 					TimeAnchor.transform.parent = Global.mUIReceive.GetComponent<UIMsgReceive>().Windows.transform;
 					TimeAnchor.transform.localScale = Vector3.one;
 					
-					UIAnchor TimeAnchorImage = TimeAnchor.AddComponent<UIAnchor>();
-					TimeAnchorImage.uiCamera = UICamera.mainCamera;
-					TimeAnchorImage.side = UIAnchor.Side.Top;
-					TimeAnchorImage.relativeOffset = new Vector2(0,-0.24f);
+					UIAnchor anchor = TimeAnchor.AddComponent<UIAnchor>();
+					anchor.uiCamera = UICamera.mainCamera;
+					anchor.side = UIAnchor.Side.Top;
+					anchor.relativeOffset = new Vector2(0,-0.24f);
 				}
 				
 				string content = title.text;
